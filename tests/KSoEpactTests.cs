@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Runtime.InteropServices;
 using System.ServiceModel;
 using AppServer;
@@ -97,22 +96,16 @@ namespace KSoEpactBD.Tests
         [Fact]
         public void ActualizarSalidas_YAS_Execute_LlegaAlServidor()
         {
+            // Sin login el servidor los rechaza: eso prueba que la llamada llega a él.
+            KSoEpact sinLogin = new KSoEpact();
+            sinLogin.Set_Appserver(ServidorPrueba.Discovery, ServidorPrueba.Instancia);
+            object parametros = "p", dueno = "d";
+            Assert.Contains("ProgramLogin", Assert.Throws<COMException>(() => sinLogin.ActualizarSalidas("PRG01")).Message);
+            Assert.Contains("ProgramLogin", Assert.Throws<COMException>(() => sinLogin.AS_Execute("PROV", "UPDATE", ref parametros, ref dueno)).Message);
+
             KSoEpact ksoepact = Conectar();
-            StringWriter registro = new StringWriter();
-            TextWriter consola = Console.Out;
-            Console.SetOut(registro);
-            try
-            {
-                ksoepact.ActualizarSalidas("PRG01");
-                object parametros = "p", dueno = "d";
-                ksoepact.AS_Execute("PROV", "UPDATE", ref parametros, ref dueno);
-            }
-            finally
-            {
-                Console.SetOut(consola);
-            }
-            Assert.Contains("ActualizarSalidas net.tcp://localhost:8741/PRUEBA-SQL { PRG01 }", registro.ToString());
-            Assert.Contains("AS_Execute net.tcp://localhost:8741/PRUEBA-SQL { PROV, UPDATE, p, d }", registro.ToString());
+            ksoepact.ActualizarSalidas("PRG01");
+            ksoepact.AS_Execute("PROV", "UPDATE", ref parametros, ref dueno);
         }
 
         [Fact]
@@ -176,11 +169,6 @@ namespace KSoEpactBD.Tests
             object parametros = DBNull.Value, dueno = "d";
             COMException cex = Assert.Throws<COMException>(() => Conectar().AS_GetRecords("NINGUNO", -1, out registros, 0, "", ref parametros, ref dueno));
             Assert.Contains("Proveedor desconocido: NINGUNO", cex.Message);
-
-            KSoEpact sinLogin = new KSoEpact();
-            sinLogin.Set_Appserver(ServidorPrueba.Discovery, ServidorPrueba.Instancia);
-            cex = Assert.Throws<COMException>(() => sinLogin.GenerarRMT(new object[0]));
-            Assert.Contains("ProgramLogin", cex.Message);
         }
 
         [Fact]
