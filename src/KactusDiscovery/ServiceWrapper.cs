@@ -49,7 +49,7 @@ namespace KactusDiscovery
     /// <summary>
     /// Mono no pasa a su serializador los tipos conocidos de una operación (ServiceKnownType), así que
     /// un object que lleva un object[] no se puede enviar. Este comportamiento se los pasa. En .NET
-    /// Framework la operación ya trae su propio DataContractSerializerOperationBehavior, que es el que se usa.
+    /// Framework, que ya se los pasa, el resultado es el mismo.
     /// </summary>
     public class SerializadorConTiposConocidos : DataContractSerializerOperationBehavior
     {
