@@ -37,13 +37,13 @@ namespace KSoEpactBD.Tests
             this.servidor = servidor;
         }
 
-        static KSoEpact Conectar(string usuario = "ADMIN", string clave = "clave")
+        static KSoEpact Conectar()
         {
             KSoEpact ksoepact = new KSoEpact();
             ksoepact.Set_Appserver(ServidorPrueba.Discovery, ServidorPrueba.Instancia);
             object salida;
             string error;
-            Assert.Equal(0, ksoepact.ProgramLogin(new object[] { usuario, clave }, out salida, out error));
+            Assert.Equal(0, ksoepact.ProgramLogin(new object[] { "ADMIN", "clave" }, out salida, out error));
             return ksoepact;
         }
 
