@@ -3,6 +3,7 @@
 using System;
 using System.Collections.Generic;
 using System.ServiceModel;
+using System.ServiceModel.Description;
 using KactusDiscovery;
 using KSoEpactBD.ServiceReference;
 
@@ -34,6 +35,9 @@ namespace AppServer
             {
                 ServiceHost servidor = new ServiceHost(typeof(ServicioKSoEpact), new Uri(direccion));
                 SerializadorConTiposConocidos.Aplicar(servidor.AddServiceEndpoint(typeof(IKSoEpactWCF), new NetTcpBinding(SecurityMode.None), ""));
+                // Mono admite por omisión solo 10 sesiones y 16 llamadas a la vez, y cuenta cada sesión
+                // abierta como una llamada: la siguiente sesión esperaría sin fin.
+                servidor.Description.Behaviors.Add(new ServiceThrottlingBehavior { MaxConcurrentSessions = 1000, MaxConcurrentCalls = 1000 });
                 hosts.Add(servidor);
             }
             foreach (ServiceHost host in hosts)
