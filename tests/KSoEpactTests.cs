@@ -37,10 +37,16 @@ namespace KSoEpactBD.Tests
             this.servidor = servidor;
         }
 
-        static KSoEpact Conectar()
+        static KSoEpact Nuevo()
         {
             KSoEpact ksoepact = new KSoEpact();
             ksoepact.Set_Appserver(ServidorPrueba.Discovery, ServidorPrueba.Instancia);
+            return ksoepact;
+        }
+
+        static KSoEpact Conectar()
+        {
+            KSoEpact ksoepact = Nuevo();
             object salida;
             string error;
             Assert.Equal(0, ksoepact.ProgramLogin(new object[] { "ADMIN", "clave" }, out salida, out error));
@@ -57,8 +63,7 @@ namespace KSoEpactBD.Tests
         [Fact]
         public void ProgramLogin_DevuelveLaEmpresaOElError()
         {
-            KSoEpact ksoepact = new KSoEpact();
-            ksoepact.Set_Appserver(ServidorPrueba.Discovery, ServidorPrueba.Instancia);
+            KSoEpact ksoepact = Nuevo();
             object salida;
             string error;
             Assert.Equal(1, ksoepact.ProgramLogin(new object[] { "ADMIN", "mala" }, out salida, out error));
@@ -71,8 +76,7 @@ namespace KSoEpactBD.Tests
         public void AsignaEmpresa_LaVeElSiguienteLogin()
         {
             Conectar().AsignaEmpresa(new object[] { "OTRO", "EMP01" });
-            KSoEpact otro = new KSoEpact();
-            otro.Set_Appserver(ServidorPrueba.Discovery, ServidorPrueba.Instancia);
+            KSoEpact otro = Nuevo();
             object salida;
             string error;
             Assert.Equal(0, otro.ProgramLogin(new object[] { "OTRO", "otra" }, out salida, out error));
@@ -97,8 +101,7 @@ namespace KSoEpactBD.Tests
         public void ActualizarSalidas_YAS_Execute_LlegaAlServidor()
         {
             // Sin login el servidor los rechaza: eso prueba que la llamada llega a él.
-            KSoEpact sinLogin = new KSoEpact();
-            sinLogin.Set_Appserver(ServidorPrueba.Discovery, ServidorPrueba.Instancia);
+            KSoEpact sinLogin = Nuevo();
             object parametros = "p", dueno = "d";
             Assert.Contains("ProgramLogin", Assert.Throws<COMException>(() => sinLogin.ActualizarSalidas("PRG01")).Message);
             Assert.Contains("ProgramLogin", Assert.Throws<COMException>(() => sinLogin.AS_Execute("PROV", "UPDATE", ref parametros, ref dueno)).Message);
