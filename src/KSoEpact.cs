@@ -62,9 +62,12 @@ namespace KSoEpactBD
             // asking the COM caller for the values again.
             g_valueA = valueA;
             g_valueB = valueB;
-            // Any earlier channel is replaced here without being closed or aborted. Only the
-            // newest channel is released by Dispose.
+            // Any earlier channel is aborted once the new one is there, so a reconnect releases the
+            // lost one. Dispose releases the newest.
+            ServiceReference.IKSoEpactWCF anterior = com;
             com = (new ServiceWrapper<ServiceReference.IKSoEpactWCF>(valueA, valueB)).Channel;
+            if (anterior != null)
+                ((System.ServiceModel.IClientChannel)anterior).Abort();
         }
         private void OnChannelFaulted(object sender, EventArgs e)
         {
@@ -89,10 +92,10 @@ namespace KSoEpactBD
         }
         #region yaEstaba
         /// <summary>
-        /// A communication failure or a timeout triggers one reconnect, a fresh login and a single
-        /// retry. An exception thrown during the retry is not caught here and reaches the caller as
-        /// it is. The retry repeats the update, so the service may see the same delta twice if the
-        /// first call was applied before the connection dropped.
+        /// A communication failure triggers one reconnect, a fresh login and a single retry. An
+        /// exception thrown during the retry is not caught here and reaches the caller as it is.
+        /// After a timeout the service may already have applied the delta, so it reconnects without
+        /// sending the delta again and reports the timeout.
         /// </summary>
         public object AS_ApplyUpdates(string ProviderName, object Delta, int MaxErrors, out int ErrorCount,
                                       ref object OwnerData)
@@ -121,9 +124,7 @@ namespace KSoEpactBD
             catch (System.TimeoutException tex)
             {
                 InicializaServer();
-                object retVar2 = com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount,
-                                                           ref OwnerData);
-                return retVar2 == null ? DBNull.Value : retVar2;
+                throw new COMException(tex.GetType().FullName + Message);
             }
             catch (Exception exc)
             {
@@ -607,12 +608,9 @@ namespace KSoEpactBD
             }
             catch (System.TimeoutException tex)
             {
+                // The statement may already have run, so it is not sent again on the new channel.
                 InicializaServer();
-                pDataINo = ((object[])pDataIN);
-                object[] pDataOUTo;
-                result = com.EjecutarSQL(pDataINo, out pDataOUTo, out pStError);
-                pDataOUT = pDataOUTo;
-                return result;
+                throw new COMException(tex.GetType().FullName + "  " + Message);
             }
 
             catch (Exception exc)

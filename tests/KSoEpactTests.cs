@@ -175,9 +175,9 @@ namespace KSoEpactBD.Tests
         }
 
         [Fact]
-        public void ConexionPerdida_EjecutarSQLReconectaYGenericNo()
+        public void ConexionPerdida_AS_ApplyUpdatesYEjecutarSQLReconectanSinReenviarYGenericNo()
         {
-            KSoEpact ksoepact = Conectar(), otro = Conectar();
+            KSoEpact midas = Conectar(), ksoepact = Conectar(), otro = Conectar();
             servidor.Servidor.Cerrar();
             servidor.Servidor.Abrir();
 
@@ -186,7 +186,15 @@ namespace KSoEpactBD.Tests
             Assert.Matches(@"^System\.[\w.]*Exception", cex.Message);
             Assert.EndsWith("El tiempo de inactividad ha sido superado, por favor ingrese nuevamente", cex.Message);
 
+            // Mono da la conexión perdida como TimeoutException, como una respuesta que no llegó a
+            // tiempo: la entrada pudo haberse aplicado, así que se reconecta sin reenviarla.
+            int errores;
+            object dueno = "d";
+            Assert.Throws<COMException>(() => midas.AS_ApplyUpdates("PERDIDO", new object[] { 1 }, 0, out errores, ref dueno));
+            Assert.DoesNotContain("PERDIDO", ((string)midas.AS_GetProviderNames()).Split(','));
+
             string error;
+            Assert.Throws<COMException>(() => ksoepact.EjecutarSQL(new object[] { "SELECT 1" }, out salida, out error));
             Assert.Equal(0, ksoepact.EjecutarSQL(new object[] { "SELECT 1" }, out salida, out error));
             Assert.Equal(new object[] { "SELECT 1" }, salida);
         }
