@@ -158,7 +158,7 @@ namespace KSoEpactBD
                 object rr = com.AS_GetRecords(ProviderName, Count, out RecsOut, Options,
                                               CommandText, ref arrparams, ref OwnerData);
                 Params = "";
-                return ((object)rr);
+                return rr;
             }
             catch (System.ServiceModel.FaultException fex)
             {
@@ -170,7 +170,7 @@ namespace KSoEpactBD
                 object rr = com.AS_GetRecords(ProviderName, Count, out RecsOut, Options,
                                               CommandText, ref arrparams, ref OwnerData);
                 Params = "";
-                return ((object)rr);
+                return rr;
             }
             catch (System.TimeoutException tex)
             {
@@ -178,7 +178,7 @@ namespace KSoEpactBD
                 object rr = com.AS_GetRecords(ProviderName, Count, out RecsOut, Options,
                                               CommandText, ref arrparams, ref OwnerData);
                 Params = "";
-                return ((object)rr);
+                return rr;
             }
             catch (Exception exc)
             {
@@ -356,14 +356,14 @@ namespace KSoEpactBD
             }
             catch (System.ServiceModel.CommunicationException ceex)
             {
-                p_data_out = (object)0;
+                p_data_out = 0;
                 p_txtError = ceex.Message;
                 return 0;
 
             }
             catch (System.TimeoutException tex)
             {
-                p_data_out = (object)0;
+                p_data_out = 0;
                 p_txtError = tex.Message;
                 return 0;
             }
@@ -420,8 +420,7 @@ namespace KSoEpactBD
         {
             try
             {
-                DateTime result = com.BuscarFechaServidor();
-                return result;
+                return com.BuscarFechaServidor();
             }
             catch (System.ServiceModel.FaultException fex)
             {
@@ -517,8 +516,7 @@ namespace KSoEpactBD
             {
 
                 object[] pDataINe = ((object[])pDataIN);
-                int result = com.GenerarRMT(pDataINe);
-                return result;
+                return com.GenerarRMT(pDataINe);
             }
             catch (System.ServiceModel.FaultException fex)
             {
